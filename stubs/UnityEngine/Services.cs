@@ -1,0 +1,41 @@
+// Stand-in for the Unity engine's scene manager, and for the ad service: an ad is never shown and
+// always answers Failed, unless a test's own call sets the next answer.
+using System;
+
+namespace UnityEngine.SceneManagement
+{
+    public struct Scene
+    {
+        public int buildIndex;
+    }
+
+    public static class SceneManager
+    {
+        /// <summary>The scene's objects are replaced at the end of the frame.</summary>
+        public static void LoadScene(int sceneBuildIndex) => Engine.sceneToLoad = sceneBuildIndex;
+        public static Scene GetActiveScene() => new Scene { buildIndex = Engine.sceneIndex };
+    }
+}
+
+namespace UnityEngine.Advertisements
+{
+    public enum ShowResult { Failed, Skipped, Finished }
+
+    public class ShowOptions
+    {
+        public Action<ShowResult> resultCallback;
+    }
+
+    public static class Advertisement
+    {
+        /// <summary>Only the tests can set this; it is used once.</summary>
+        internal static ShowResult nextAnswer = ShowResult.Failed;
+
+        public static void Show(ShowOptions options)
+        {
+            var answer = nextAnswer;
+            nextAnswer = ShowResult.Failed;
+            options?.resultCallback?.Invoke(answer);
+        }
+    }
+}
