@@ -59,6 +59,7 @@ public class SaveAndConfigTests
         CurrentLevel.init(4, 3, "Stage");
         CurrentLevel.wallX[2, 1] = true;
         CurrentLevel.goal = new Vector3(3, 0, 2);
+        Resources.folder = Setup.Data;
         File.WriteAllText(Path.Combine(Resources.folder, "Stage.txt"), CurrentLevel.getEncodedStringPro("Stage"));
         File.WriteAllText(Path.Combine(Resources.folder, "Renamed.txt"), CurrentLevel.getEncodedStringPro("Stage"));
 

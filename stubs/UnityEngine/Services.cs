@@ -12,7 +12,11 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         /// <summary>The scene's objects are replaced at the end of the frame.</summary>
-        public static void LoadScene(int sceneBuildIndex) => Engine.sceneToLoad = sceneBuildIndex;
+        public static void LoadScene(int sceneBuildIndex)
+        {
+            if (Engine.scenes.ContainsKey(sceneBuildIndex)) Engine.sceneToLoad = sceneBuildIndex;
+            else Debug.Log("Scene with build index " + sceneBuildIndex + " is not in the build list");
+        }
         public static Scene GetActiveScene() => new Scene { buildIndex = Engine.sceneIndex };
     }
 }

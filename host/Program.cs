@@ -1,0 +1,171 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+/// <summary>
+/// The engine's part: loads scene 0 of the build list, runs frames, and turns typed commands into
+/// the touches and tilts of the device.
+/// </summary>
+public static class Host
+{
+    const float FrameLength = 1 / 60f;
+    static readonly HashSet<GameObject> pressed = new HashSet<GameObject>();
+
+    public static void Main(string[] args)
+    {
+        Boot(args.Length > 0 ? args[0] : "data");
+        string line;
+        while ((line = Console.ReadLine()) != null) Execute(line);
+    }
+
+    public static void Boot(string dataFolder)
+    {
+        Application.persistentDataPath = Path.GetFullPath(dataFolder);
+        Resources.folder = Path.Combine(AppContext.BaseDirectory, "Resources");
+        Engine.Reset();
+        pressed.Clear();
+        Scenes.Register();
+        Engine.LoadScene(0);
+        Settle();
+    }
+
+    /// <summary>Runs a few frames, then on while a build or a scene load is under way.</summary>
+    static void Settle()
+    {
+        for (int i = 0; i < 3 || (Engine.Busy && i < 20000); i++) Engine.Frame(FrameLength);
+    }
+
+    public static void Execute(string line)
+    {
+        string[] words = line.Trim().Split(' ');
+        string rest = line.Trim().Length > words[0].Length ? line.Trim().Substring(words[0].Length + 1) : "";
+        float F(int fromEnd) => float.Parse(words[words.Length - fromEnd], CultureInfo.InvariantCulture);
+        string Before(int count) => string.Join(" ", words.Skip(1).Take(words.Length - 1 - count));
+        switch (words[0])
+        {
+            case "tap": Tap(rest); break;
+            case "type": Find<InputField>(words[1]).text = string.Join(" ", words.Skip(2)); break;
+            case "slide": Find<Slider>(Before(1)).value = F(1); break;
+            case "tilt": Input.acceleration = new Vector3(F(2), F(1), 0); break;
+            case "touch": Input.mousePosition = new Vector3(F(2), F(1), 0); Input.mouseDown = true; break;
+            case "release": Input.mouseDown = false; break;
+            case "drag": Drag(Before(2), new Vector2(F(2), F(1))); break;
+            case "lift": Lift(rest); break;
+            case "wait": Engine.Run(F(1), FrameLength); break;
+            case "point": Console.WriteLine(Camera.main.WorldToScreenPoint(new Vector3(F(3), F(2), F(1)))); break;
+            case "show": Show(); break;
+            case "": return;
+            default: Console.WriteLine("unknown command: " + words[0]); return;
+        }
+        Settle();
+    }
+
+    static void Tap(string path)
+    {
+        var target = FindObject(path, g => g.GetComponent<Button>() != null || g.GetComponent<Toggle>() != null);
+        if (target == null) return;
+        var toggle = target.GetComponent<Toggle>();
+        if (toggle != null) toggle.isOn = !toggle.isOn;
+        else target.GetComponent<Button>().onClick.Invoke();
+    }
+
+    static void Drag(string path, Vector2 point)
+    {
+        var target = FindObject(path, g => g.GetComponent<IDragHandler>() != null);
+        if (target == null) return;
+        var data = new PointerEventData { position = point };
+        if (pressed.Add(target)) Guard(() => target.GetComponent<IPointerDownHandler>()?.OnPointerDown(data));
+        else Guard(() => target.GetComponent<IDragHandler>().OnDrag(data));
+    }
+
+    static void Lift(string path)
+    {
+        var target = FindObject(path, g => g.GetComponent<IPointerUpHandler>() != null);
+        if (target == null || !pressed.Remove(target)) return;
+        Guard(() => target.GetComponent<IPointerUpHandler>().OnPointerUp(new PointerEventData()));
+    }
+
+    static void Guard(Action action)
+    {
+        try { action(); }
+        catch (Exception e) { Console.WriteLine(e.GetType().Name + ": " + e.Message); }
+    }
+
+    static T Find<T>(string path) where T : Component
+    {
+        var go = FindObject(path, g => g.GetComponent<T>() != null);
+        return go == null ? throw new ArgumentException("nothing active named " + path) : go.GetComponent<T>();
+    }
+
+    /// <summary>
+    /// The active object whose name, or whose button's label, is the last part of the path; the
+    /// parts before it name objects above it.
+    /// </summary>
+    static GameObject FindObject(string path, Func<GameObject, bool> wanted)
+    {
+        IEnumerable<GameObject> scope = Engine.SceneObjects.Where(g => g.activeInHierarchy);
+        string[] parts = path.Split('/');
+        for (int i = 0; i < parts.Length; i++)
+        {
+            var matches = scope.Where(g => g.name == parts[i] || Label(g) == parts[i]).ToList();
+            if (i == parts.Length - 1)
+            {
+                var found = matches.FirstOrDefault(wanted);
+                if (found == null) Console.WriteLine("nothing active to press named " + path);
+                return found;
+            }
+            scope = matches.SelectMany(Descendants).ToList();
+        }
+        return null;
+    }
+
+    static string Label(GameObject g) =>
+        g.GetComponent<Button>() != null || g.GetComponent<Toggle>() != null ? g.GetComponentInChildren<Text>()?.text : null;
+
+    static IEnumerable<GameObject> Descendants(GameObject g)
+    {
+        foreach (Transform child in g.transform)
+        {
+            if (!child.gameObject.activeInHierarchy) continue;
+            yield return child.gameObject;
+            foreach (var d in Descendants(child.gameObject)) yield return d;
+        }
+    }
+
+    static readonly string[] shownTags = { "Player", "Finish", "Key", "DoorX", "DoorY", "Trap", "Round" };
+
+    /// <summary>The scene, the active texts, and the active pieces with their positions and animator states.</summary>
+    static void Show()
+    {
+        Console.WriteLine("scene " + Engine.sceneIndex);
+        var live = Engine.SceneObjects.Where(g => g.activeInHierarchy).ToList();
+        foreach (var text in live.SelectMany(g => g.GetComponents<Text>()).Where(t => t.text.Length > 0))
+        {
+            var parent = text.transform.parent;
+            bool locked = parent != null && HasActiveChild(parent.gameObject, "Lock");
+            Console.WriteLine(text.name + ": " + text.text + (locked ? " (locked)" : "") + State(text.gameObject));
+        }
+        foreach (var b in live.SelectMany(g => g.GetComponents<Button>()).Where(b => b.image != null && b.image.sprite == Build.On))
+            Console.WriteLine("selected: " + b.name);
+        foreach (var g in live.Where(g => shownTags.Contains(g.tag)))
+            Console.WriteLine(g.tag + " " + g.name + " at " + g.transform.position + State(g));
+    }
+
+    static bool HasActiveChild(GameObject parent, string name)
+    {
+        foreach (Transform child in parent.transform)
+            if (child.gameObject.name == name && child.gameObject.activeSelf) return true;
+        return false;
+    }
+
+    static string State(GameObject g)
+    {
+        var animator = g.GetComponentInParent<Animator>();
+        return animator == null ? "" : " [" + animator.state + "]";
+    }
+}
