@@ -29,15 +29,17 @@ public static class Host
         Resources.folder = Path.Combine(AppContext.BaseDirectory, "Resources");
         Engine.Reset();
         pressed.Clear();
+        Input.acceleration = Vector3.zero;
+        Input.mouseDown = false;
         Scenes.Register();
         Engine.LoadScene(0);
         Settle();
     }
 
-    /// <summary>Runs a few frames, then on while a build or a scene load is under way.</summary>
+    /// <summary>Runs frames until a build or a scene load is over and a few calm frames have passed.</summary>
     static void Settle()
     {
-        for (int i = 0; i < 3 || (Engine.Busy && i < 20000); i++) Engine.Frame(FrameLength);
+        for (int i = 0, calm = 0; calm < 3 && i < 20000; i++, calm = Engine.Busy ? 0 : calm + 1) Engine.Frame(FrameLength);
     }
 
     public static void Execute(string line)
@@ -57,7 +59,7 @@ public static class Host
             case "drag": Drag(Before(2), new Vector2(F(2), F(1))); break;
             case "lift": Lift(rest); break;
             case "wait": Engine.Run(F(1), FrameLength); break;
-            case "point": Console.WriteLine(Camera.main.WorldToScreenPoint(new Vector3(F(3), F(2), F(1)))); break;
+            case "point": Console.WriteLine((Camera.main ?? Engine.SceneObjects.Select(g => g.GetComponent<Camera>()).First(c => c != null && c.gameObject.activeInHierarchy)).WorldToScreenPoint(new Vector3(F(3), F(2), F(1)))); break;
             case "show": Show(); break;
             case "": return;
             default: Console.WriteLine("unknown command: " + words[0]); return;

@@ -11,6 +11,7 @@ static partial class Scenes
     public static void Register()
     {
         Engine.scenes[0] = MainMenu;
+        Engine.scenes[1] = Play;
         Engine.scenes[2] = LevelMenu;
     }
 
