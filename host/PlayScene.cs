@@ -26,8 +26,8 @@ static partial class Scenes
         key.AddComponent<PickObjectMovement>();
         var keyCollider = Obj("KeyCollider", key, "Key").AddComponent<SphereCollider>();
         keyCollider.isTrigger = true;
-        doorX = Door("DoorX", new Vector3(1, 1.5f, 0.2f));
-        doorY = Door("DoorY", new Vector3(0.2f, 1.5f, 1));
+        doorX = Door("DoorX");
+        doorY = Door("DoorY");
 
         goal = Prefab(Obj("Goal", null, "Finish"));
         var goalCollider = goal.AddComponent<BoxCollider>();
@@ -57,20 +57,32 @@ static partial class Scenes
         id.obj = spinning;
         id.Yaxis = spin == typeof(Trap) ? outerPart : innerPart;
         spinning.AddComponent(spin);
-        var collider = Obj(name + "Collider", spinning, name).At(0, 0.5f, 0);
-        collider.AddComponent<BoxCollider>().size = new Vector3(0.8f, 1, 0.8f);
-        collider.AddComponent<UnitXX>().parent = root;
+        CellCollider(root, name).AddComponent<UnitXX>().parent = root;
         return root;
     }
 
-    static GameObject Door(string tag, Vector3 size)
+    /// <summary>A collider child inside the cell whose corner is the piece's position, where a click from above finds it.</summary>
+    static GameObject CellCollider(GameObject root, string tag)
     {
-        var root = Prefab(Obj(tag));
+        var collider = Obj(tag + "Collider", root, tag).At(0.65f, 0.5f, 0.65f);
+        collider.AddComponent<BoxCollider>().size = new Vector3(0.5f, 1, 0.5f);
+        return collider;
+    }
+
+    /// <summary>A piece the editor links: root KeyId with an inactive highlight child.</summary>
+    static GameObject Linked(string name, string tag)
+    {
+        var root = Prefab(Obj(name));
         root.AddComponent<KeyId>().highlight = Obj("Highlight", root, null, false);
+        CellCollider(root, tag);
+        return root;
+    }
+
+    static GameObject Door(string tag)
+    {
+        var root = Linked(tag, tag);
         root.AddComponent<DoorAnim>();
         Animator(root);
-        var collider = Obj(tag + "Collider", root, tag).At(0, 0.75f, 0).AddComponent<BoxCollider>();
-        collider.size = size;
         return root;
     }
 

@@ -48,6 +48,13 @@ public static class Host
         string rest = line.Trim().Length > words[0].Length ? line.Trim().Substring(words[0].Length + 1) : "";
         float F(int fromEnd) => float.Parse(words[words.Length - fromEnd], CultureInfo.InvariantCulture);
         string Before(int count) => string.Join(" ", words.Skip(1).Take(words.Length - 1 - count));
+        try { Command(words, rest, F, Before); }
+        catch (Exception e) { Console.WriteLine(e.Message); return; }
+        if (words[0].Length > 0) Settle();
+    }
+
+    static void Command(string[] words, string rest, Func<int, float> F, Func<int, string> Before)
+    {
         switch (words[0])
         {
             case "tap": Tap(rest); break;
@@ -64,7 +71,6 @@ public static class Host
             case "": return;
             default: Console.WriteLine("unknown command: " + words[0]); return;
         }
-        Settle();
     }
 
     static void Tap(string path)

@@ -13,6 +13,7 @@ static partial class Scenes
         Engine.scenes[0] = MainMenu;
         Engine.scenes[1] = Play;
         Engine.scenes[2] = LevelMenu;
+        Engine.scenes[3] = LevelEditor;
     }
 
     /// <summary>Every scene holds the toast, the fade animator and the configuration.</summary>

@@ -164,6 +164,7 @@ public class Editor : MonoBehaviour
             ID script = trapIns.GetComponent<ID>();
             script.x = CurrentLevel.trap[i];
             script.y = CurrentLevel.trap[i + 1];
+            script.type = CurrentLevel.typeTrap[i / 2];
             // Type bits: 1 rotates the piece, 2 reverses its spin, and 3 does both.
             switch (CurrentLevel.typeTrap[i / 2])
             {
@@ -189,6 +190,7 @@ public class Editor : MonoBehaviour
             ID script = roundIns.GetComponent<ID>();
             script.x = CurrentLevel.round[i];
             script.y = CurrentLevel.round[i + 1];
+            script.type = CurrentLevel.typeRound[i / 2];
             switch (CurrentLevel.typeRound[i / 2])
             {
                 case 0:

@@ -98,7 +98,7 @@ public class MenuTests
 
         Setup.Run("type Width 7", "tap Create");
 
-        Assert.Equal((3, 7, 5, "New", false), (GameConfiguration.NEXT_SCENE, CurrentLevel.X, CurrentLevel.Y, CurrentLevel.save_name, Editor.random));
+        Assert.Equal((3, 3, 7, 5, "New", false), (Engine.sceneIndex, GameConfiguration.NEXT_SCENE, CurrentLevel.X, CurrentLevel.Y, CurrentLevel.save_name, Editor.random));
     }
 
     [Fact]
