@@ -31,6 +31,7 @@ public class PlayTests
 
         Assert.Equal(1, Engine.sceneIndex);
         Assert.Contains("Time: 0 : 0", shown);
+        Assert.Equal(new Vector3(0.62f, 1, 0.62f), Setup.Object("Floor (Clone)").transform.localScale);
         Assert.Contains("Finish Goal (Clone) at (5.00, 0.00, 5.00)", shown);
         Assert.Contains("Player Ball at (0.00, 0.50, 0.00)", shown);
         Assert.Equal(4 + RaisedInnerWalls(), Engine.SceneObjects.Count(g => g.tag == "Wall" && g.activeInHierarchy));

@@ -4,11 +4,6 @@ using System;
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public int buildIndex;
-    }
-
     public static class SceneManager
     {
         /// <summary>The scene's objects are replaced at the end of the frame.</summary>
@@ -17,7 +12,6 @@ namespace UnityEngine.SceneManagement
             if (Engine.scenes.ContainsKey(sceneBuildIndex)) Engine.sceneToLoad = sceneBuildIndex;
             else Debug.Log("Scene with build index " + sceneBuildIndex + " is not in the build list");
         }
-        public static Scene GetActiveScene() => new Scene { buildIndex = Engine.sceneIndex };
     }
 }
 

@@ -115,7 +115,6 @@ namespace UnityEngine.UI
 
     public class Selectable : Behaviour
     {
-        public bool interactable = true;
         public Image image => GetComponent<Image>();
     }
 
