@@ -45,32 +45,38 @@ public static class Host
     public static void Execute(string line)
     {
         string[] words = line.Trim().Split(' ');
-        string rest = line.Trim().Length > words[0].Length ? line.Trim().Substring(words[0].Length + 1) : "";
-        float F(int fromEnd) => float.Parse(words[words.Length - fromEnd], CultureInfo.InvariantCulture);
-        string Before(int count) => string.Join(" ", words.Skip(1).Take(words.Length - 1 - count));
-        try { Command(words, rest, F, Before); }
-        catch (Exception e) { Console.WriteLine(e.Message); return; }
-        if (words[0].Length > 0) Settle();
+        try { if (Command(words)) Settle(); }
+        catch (Exception e) { Console.WriteLine(e.Message); }
     }
 
-    static void Command(string[] words, string rest, Func<int, float> F, Func<int, string> Before)
+    static float Number(string[] words, int fromEnd) => float.Parse(words[words.Length - fromEnd], CultureInfo.InvariantCulture);
+
+    /// <summary>The words after the command, less the last ones; runs of spaces in a name survive.</summary>
+    static string Named(string[] words, int numbers = 0) => string.Join(" ", words.Skip(1).Take(words.Length - 1 - numbers));
+
+    /// <summary>Carries out one command; false when there was none to carry out.</summary>
+    static bool Command(string[] w)
     {
-        switch (words[0])
+        switch (w[0])
         {
-            case "tap": Tap(rest); break;
-            case "type": Find<InputField>(words[1]).text = string.Join(" ", words.Skip(2)); break;
-            case "slide": Find<Slider>(Before(1)).value = F(1); break;
-            case "tilt": Input.acceleration = new Vector3(F(2), F(1), 0); break;
-            case "touch": Input.mousePosition = new Vector3(F(2), F(1), 0); Input.mouseDown = true; break;
+            case "tap": Tap(Named(w)); break;
+            case "type": Find<InputField>(w[1]).text = string.Join(" ", w.Skip(2)); break;
+            case "slide": Find<Slider>(Named(w, 1)).value = Number(w, 1); break;
+            case "tilt": Input.acceleration = new Vector3(Number(w, 2), Number(w, 1), 0); break;
+            case "touch": Input.mousePosition = new Vector3(Number(w, 2), Number(w, 1), 0); Input.mouseDown = true; break;
             case "release": Input.mouseDown = false; break;
-            case "drag": Drag(Before(2), new Vector2(F(2), F(1))); break;
-            case "lift": Lift(rest); break;
-            case "wait": Engine.Run(F(1), FrameLength); break;
-            case "point": Console.WriteLine((Camera.main ?? Engine.SceneObjects.Select(g => g.GetComponent<Camera>()).First(c => c != null && c.gameObject.activeInHierarchy)).WorldToScreenPoint(new Vector3(F(3), F(2), F(1)))); break;
+            case "drag": Drag(Named(w, 2), new Vector2(Number(w, 2), Number(w, 1))); break;
+            case "lift": Lift(Named(w)); break;
+            case "wait": Engine.Run(Number(w, 1), FrameLength); break;
+            case "point":
+                var camera = Camera.main ?? Engine.SceneObjects.Select(g => g.GetComponent<Camera>()).First(c => c != null && c.gameObject.activeInHierarchy);
+                Console.WriteLine(camera.WorldToScreenPoint(new Vector3(Number(w, 3), Number(w, 2), Number(w, 1))));
+                break;
             case "show": Show(); break;
-            case "": return;
-            default: Console.WriteLine("unknown command: " + words[0]); return;
+            case "": return false;
+            default: Console.WriteLine("unknown command: " + w[0]); return false;
         }
+        return true;
     }
 
     static void Tap(string path)
