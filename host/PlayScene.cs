@@ -110,8 +110,7 @@ static partial class Scenes
         Text("Time", Obj("Clock", null, "clock"), "", false).gameObject.AddComponent<Clock>();
         Obj("Audio", null, "Audio").AddComponent<AudioSource>();
         Obj("AudioWin", null, "AudioWin").AddComponent<AudioSource>();
-        Music();
-        var music = Object("Music").GetComponent<AudioSource>();
+        var music = Music();
         music.Play();
 
         var finishPanel = Obj("FinishPanel", Obj("FinishWindow", null, "FinishWindow"), null, false);
@@ -155,6 +154,4 @@ static partial class Scenes
         turn.full = Obj("Full", turnArea);
         turn.half = Obj("Half", turnArea);
     }
-
-    static GameObject Object(string name) => System.Linq.Enumerable.Last(Engine.SceneObjects, g => g.name == name);
 }

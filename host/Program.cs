@@ -93,21 +93,15 @@ public static class Host
         var target = FindObject(path, g => g.GetComponent<IDragHandler>() != null);
         if (target == null) return;
         var data = new PointerEventData { position = point };
-        if (pressed.Add(target)) Guard(() => target.GetComponent<IPointerDownHandler>()?.OnPointerDown(data));
-        else Guard(() => target.GetComponent<IDragHandler>().OnDrag(data));
+        if (pressed.Add(target)) Engine.Guard(() => target.GetComponent<IPointerDownHandler>()?.OnPointerDown(data));
+        else Engine.Guard(() => target.GetComponent<IDragHandler>().OnDrag(data));
     }
 
     static void Lift(string path)
     {
         var target = FindObject(path, g => g.GetComponent<IPointerUpHandler>() != null);
         if (target == null || !pressed.Remove(target)) return;
-        Guard(() => target.GetComponent<IPointerUpHandler>().OnPointerUp(new PointerEventData()));
-    }
-
-    static void Guard(Action action)
-    {
-        try { action(); }
-        catch (Exception e) { Console.WriteLine(e.GetType().Name + ": " + e.Message); }
+        Engine.Guard(() => target.GetComponent<IPointerUpHandler>().OnPointerUp(new PointerEventData()));
     }
 
     static T Find<T>(string path) where T : Component

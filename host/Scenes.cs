@@ -89,12 +89,13 @@ static partial class Scenes
         cube.roundness = 0.5f;
     }
 
-    static void Music()
+    static AudioSource Music()
     {
         var music = Obj("Music");
         var volume = music.AddComponent<VolumeInit>();
         volume.audio = music.AddComponent<AudioSource>();
         volume.background = true;
+        return volume.audio;
     }
 
     static GameObject buildRow, ownRow;

@@ -55,7 +55,7 @@ namespace UnityEngine
         {
             if (active == value) return;
             active = value;
-            if (value) Engine.AwakeTree(this); else Engine.StopRoutines(this);
+            if (value) Engine.AwakeTree(this); else Engine.StopRoutines();
         }
 
         public bool CompareTag(string t) => tag == t;
