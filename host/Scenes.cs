@@ -32,7 +32,7 @@ static partial class Scenes
     static void MainMenu()
     {
         var config = Common();
-        var camera = Obj("Main Camera", null, "MainCamera").At(0, 12, 0);
+        var camera = Obj("Main Camera", null, "MainCamera").At(34, 12, 0);
         camera.AddComponent<Camera>();
         camera.AddComponent<CameraAnimation>();
         Music();

@@ -36,7 +36,7 @@ public class CameraAnimation : MonoBehaviour {
         angle += incr * Time.deltaTime;
         // Yaw turns opposite to the orbit angle so the camera keeps facing the centre.
         cameraAngle -= INCREMENT_ANGLE*Time.deltaTime;
-        transform.position = new Vector3(cx+x*Mathf.Cos(angle), y, cz+z*Mathf.Sin(angle));
+        transform.position = new Vector3(cx+l*Mathf.Cos(angle), y, cz+l*Mathf.Sin(angle));
         transform.eulerAngles = new Vector3(xangle, cameraAngle, 0);
     }
     

@@ -81,23 +81,31 @@ public class RCube : MonoBehaviour
                 SetVertex(id++, x, ySize, z);
             }
         }
+        //底面: the inner grid of the bottom, after the top's
+        for(var z = 1; z < zSize; z++) {
+            for(var x=1; x < xSize; x++) {
+                SetVertex(id++, x, 0, z);
+            }
+        }
         //设置顶点并计算法线
         mesh.vertices =  vertices;
         mesh.RecalculateNormals();
     }
 
     private void SetVertex2(int i, float x, float y, float z) {
-        // The normal is taken as vertex minus itself, so it is always zero and roundness moves
-        // nothing.
-        vertices[i] = normals[i] = new Vector3(x, y, z);
-        normals[i] = (vertices[i] - normals[i]).normalized;
-        vertices[i] += normals[i] * roundness;
+        // The normal points from the nearest point of the cube shrunk by roundness, and the vertex
+        // sits roundness away from that point, which rounds the edges and corners.
+        vertices[i] = new Vector3(x, y, z);
+        Vector3 inner = new Vector3(Mathf.Clamp(x, roundness, xSize - roundness), Mathf.Clamp(y, roundness, ySize - roundness), Mathf.Clamp(z, roundness, zSize - roundness));
+        normals[i] = (vertices[i] - inner).normalized;
+        vertices[i] = inner + normals[i] * roundness;
     }
 
     private void SetVertex(int i, int x, int y, int z) {
-        vertices[i] = normals[i] = new Vector3(x, y, z);
-        normals[i] = (vertices[i] - normals[i]).normalized;
-        vertices[i] += normals[i] * roundness;
+        vertices[i] = new Vector3(x, y, z);
+        Vector3 inner = new Vector3(Mathf.Clamp(x, roundness, xSize - roundness), Mathf.Clamp(y, roundness, ySize - roundness), Mathf.Clamp(z, roundness, zSize - roundness));
+        normals[i] = (vertices[i] - inner).normalized;
+        vertices[i] = inner + normals[i] * roundness;
     }
 
     private void CreateTriangles() {
@@ -118,6 +126,7 @@ public class RCube : MonoBehaviour
             t = SetQuad(triangles, t, v, v - ring + 1, v + ring, v + 1);
         }
         t = CreateTopFace(triangles, t, ring);
+        t = CreateBottomFace(triangles, t, ring);
         mesh.triangles = triangles;
     }
     // ring 顶点的最大边数
@@ -149,6 +158,30 @@ public class RCube : MonoBehaviour
         }
         t = SetQuad(triangles, t, middle, top - 2, top, top - 1);
         return t;
+    }
+
+    /// <summary>
+    /// One quad per bottom cell, wound the other way from the top's so that it faces down.
+    /// </summary>
+    private int CreateBottomFace(int[] triangles, int t, int ring) {
+        for (int z = 0; z < zSize; z++) {
+            for (int x = 0; x < xSize; x++) {
+                t = SetQuad(triangles, t, BottomVertex(x, z, ring), BottomVertex(x, z + 1, ring), BottomVertex(x + 1, z, ring), BottomVertex(x + 1, z + 1, ring));
+            }
+        }
+        return t;
+    }
+
+    /// <summary>
+    /// Index of the bottom vertex at (x, z): on the first ring at the border, else in the bottom's
+    /// inner grid.
+    /// </summary>
+    private int BottomVertex(int x, int z, int ring) {
+        if (z == 0) return x;
+        if (x == xSize) return xSize + z;
+        if (z == zSize) return xSize + zSize + xSize - x;
+        if (x == 0) return ring - z;
+        return ring * (ySize + 1) + (xSize - 1) * (zSize - 1) + (z - 1) * (xSize - 1) + x - 1;
     }
 
     /// <summary>

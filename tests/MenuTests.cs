@@ -119,7 +119,19 @@ public class MenuTests
         Assert.Equal(11 * 6, grid.vertices.Length);
         Assert.Equal(10 * 5 * 6, grid.triangles.Length);
         Assert.Equal(grid.vertices.Length, grid.normals.Length);
-        Assert.NotEmpty(cube.vertices);
-        Assert.NotEmpty(cube.triangles);
+        var edges = cube.triangles.Select((v, i) => (v, cube.triangles[i % 3 == 2 ? i - 2 : i + 1])).ToList();
+        Assert.Equal(cube.vertices.Length, cube.triangles.Distinct().Count());
+        Assert.All(edges, e => Assert.Single(edges, (e.Item2, e.v)));
+        Assert.All(cube.vertices, v => Assert.InRange((v - new Vector3(2, 2, 2)).magnitude, 2, 1.5f * Mathf.Sqrt(3) + 0.5f + 1e-4f));
+    }
+
+    [Fact]
+    public void MenuCameraCirclesTheCentreAtItsStartingDistance()
+    {
+        var camera = Setup.Object("Main Camera").transform;
+        Setup.Run("wait 3");
+
+        var offset = camera.position - new Vector3(17, 12, 17);
+        Assert.Equal(17 * Mathf.Sqrt(2), offset.magnitude, 3);
     }
 }
