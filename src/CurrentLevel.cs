@@ -255,9 +255,9 @@ public class CurrentLevel : MonoBehaviour
     {
         if (!Directory.Exists(path))
         {
-            Directory.CreateDirectory(Info.path);
+            Directory.CreateDirectory(path);
         }
-        File.WriteAllText(Info.path + name + ".maze", data);
+        File.WriteAllText(path + name + ".maze", data);
     }
 
     /// <summary>

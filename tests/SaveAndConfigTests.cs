@@ -44,6 +44,11 @@ public class SaveAndConfigTests
         Assert.Equal(new[] { 0, 1, 2, 1 }, CurrentLevel.round);
         Assert.Equal(new[] { 1, 2 }, CurrentLevel.typeRound);
         Assert.Equal((2f, 1f, 1f, 0f), (CurrentLevel.player.x, CurrentLevel.player.z, CurrentLevel.goal.x, CurrentLevel.goal.z));
+
+        string elsewhere = Application.persistentDataPath + "/Elsewhere/";
+        CurrentLevel.Write("Copy", CurrentLevel.getEncodedString(), elsewhere);
+        Assert.True(File.Exists(elsewhere + "Copy.maze"));
+        Assert.False(File.Exists(Info.path + "Copy.maze"));
     }
 
     static int Count(bool[,] walls)
