@@ -64,8 +64,8 @@ public class PlayerInit : MonoBehaviour {
     private bool door_take;
     private bool dx;
     /// <summary>
-    /// Id of the highlighted key or door; -1 means nothing is held. The same id is clicked again to
-    /// release it.
+    /// Id of the highlighted key (door_take) or door (key_take, dx for an X door); -1 means nothing
+    /// is held. The held piece is clicked again to release it.
     /// </summary>
     private int holder_id;
 
@@ -101,7 +101,7 @@ public class PlayerInit : MonoBehaviour {
                                         // its doors. Clicking the held key again clears the
                                         // selection.
                                         if (current_option == 2) {//Implica que la opcion accitva es key se otorgan privilegios
-                                            if (holder_id != hit.collider.gameObject.GetComponentInParent<KeyId>().id) {
+                                            if (!door_take || holder_id != hit.collider.gameObject.GetComponentInParent<KeyId>().id) {
                                                 HilightKey(temp);
                                             } else {
                                                 ResetHilight();
@@ -141,7 +141,7 @@ public class PlayerInit : MonoBehaviour {
                                     case "DoorX":
                                         temp = (doorsX[hit.collider.gameObject.GetComponentInParent<KeyId>().id]);
                                         if (current_option == 3 || current_option == 4) {//Implica que la opcion accitva es puerta se otorgan privilegios
-                                            if (holder_id != hit.collider.gameObject.GetComponentInParent<KeyId>().id) {
+                                            if (!key_take || !dx || holder_id != hit.collider.gameObject.GetComponentInParent<KeyId>().id) {
                                                 HilightDoorX(temp);
                                             } else {
                                                 ResetHilight();
@@ -166,7 +166,7 @@ public class PlayerInit : MonoBehaviour {
                                     case "DoorY":
                                         temp = (doorsY[hit.collider.gameObject.GetComponentInParent<KeyId>().id]);
                                         if (current_option == 4 || current_option == 3) {//Implica que la opcion accitva es puerta se otorgan privilegios
-                                            if (holder_id != hit.collider.gameObject.GetComponentInParent<KeyId>().id) {
+                                            if (!key_take || dx || holder_id != hit.collider.gameObject.GetComponentInParent<KeyId>().id) {
                                                 HilightDoorY(temp);
                                             } else {
                                                 ResetHilight();
@@ -408,6 +408,13 @@ public class PlayerInit : MonoBehaviour {
     public void RemoveKey(GameObject key) {
         KeyId k = key.GetComponentInParent<KeyId>();
         int pos = k.id;
+        // A held key that is removed is let go; a held key after it moves down with its id.
+        if (door_take && holder_id == pos) {
+            ResetHilight();
+            door_take = false;
+        } else if (door_take && holder_id > pos) {
+            holder_id--;
+        }
         foreach (List<bool> list in key_door_mapX) {
             list.RemoveAt(pos);
         }
@@ -426,6 +433,12 @@ public class PlayerInit : MonoBehaviour {
     public void RemoveDoorX(GameObject door) {
         KeyId k = door.GetComponentInParent<KeyId>();
         int pos = k.id;
+        if (key_take && dx && holder_id == pos) {
+            ResetHilight();
+            key_take = false;
+        } else if (key_take && dx && holder_id > pos) {
+            holder_id--;
+        }
         // Index 0 is the placeholder row, which is never removed.
         if(pos > 0)
             key_door_mapX.RemoveAt(pos);
@@ -441,6 +454,12 @@ public class PlayerInit : MonoBehaviour {
     public void RemoveDoorY(GameObject door) {
         KeyId k = door.GetComponentInParent<KeyId>();
         int pos = k.id;
+        if (key_take && !dx && holder_id == pos) {
+            ResetHilight();
+            key_take = false;
+        } else if (key_take && !dx && holder_id > pos) {
+            holder_id--;
+        }
         if (pos > 0)
             key_door_mapY.RemoveAt(pos);
         doorsY.RemoveAt(pos);
@@ -462,20 +481,20 @@ public class PlayerInit : MonoBehaviour {
         CurrentLevel.player = player.transform.position;
         CurrentLevel.goal = goal.transform.position;
         foreach (GameObject g in kies) {
-            CurrentLevel.key.Add((int)(g.transform.position.x + .4f));
-            CurrentLevel.key.Add((int)(g.transform.position.z + .4f));
+            CurrentLevel.key.Add(Mathf.FloorToInt(g.transform.position.x + .4f));
+            CurrentLevel.key.Add(Mathf.FloorToInt(g.transform.position.z + .4f));
 
         }
 
         // Starts at 1 to skip the null placeholder door.
         for (int i = 1; i < doorsX.Count; i++) {
-            CurrentLevel.doorX.Add((int)(doorsX[i].transform.position.x + .4f));
-            CurrentLevel.doorX.Add((int)(doorsX[i].transform.position.z + .4f));
+            CurrentLevel.doorX.Add(Mathf.FloorToInt(doorsX[i].transform.position.x + .4f));
+            CurrentLevel.doorX.Add(Mathf.FloorToInt(doorsX[i].transform.position.z + .4f));
         }
 
         for (int i = 1; i < doorsY.Count; i++) {
-            CurrentLevel.doorY.Add((int)(doorsY[i].transform.position.x + .4f));
-            CurrentLevel.doorY.Add((int)(doorsY[i].transform.position.z + .4f));
+            CurrentLevel.doorY.Add(Mathf.FloorToInt(doorsY[i].transform.position.x + .4f));
+            CurrentLevel.doorY.Add(Mathf.FloorToInt(doorsY[i].transform.position.z + .4f));
         }
 
         // The maps are stored by reference, so later edits here also change CurrentLevel's links.

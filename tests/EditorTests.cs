@@ -177,6 +177,44 @@ public class EditorTests
     }
 
     [Fact]
+    public void DeletingADoorOrKeyKeepsTheHeldOneOrLetsItGo()
+    {
+        Create("Mine", 4, 3);
+        Setup.Run("tap Move", "tap Pieces", "tap Key");
+        ClickCell(1, 0);
+        Setup.Run("tap DoorX");
+        ClickCell(2, 0);
+        ClickCell(3, 0);
+        ClickPiece(3, 0);
+        Setup.Run("tap Delete");
+        ClickPiece(2, 0);
+        Setup.Run("tap Player");
+        ClickPiece(1, 0);
+        Setup.Run("tap Pause", "tap Save", "tap Resume");
+
+        Assert.Equal(new[] { true }, CurrentLevel.linkX[1]);
+
+        Setup.Run("tap Delete");
+        ClickPiece(3, 0);
+        Setup.Run("tap Player");
+        Assert.DoesNotContain("Exception", Setup.Run("touch " + At(1.65f, 1, 0.65f), "release"));
+
+        Setup.Run("tap DoorX");
+        ClickCell(3, 0);
+        Setup.Run("tap Key");
+        ClickCell(1, 2);
+        ClickPiece(1, 0);
+        Setup.Run("tap Delete");
+        ClickPiece(1, 0);
+        Setup.Run("tap Player");
+        ClickPiece(3, 0);
+        Setup.Run("tap Pause", "tap Save");
+
+        Assert.Equal(new[] { 1, 2 }, CurrentLevel.key);
+        Assert.Equal(new[] { false }, CurrentLevel.linkX[1]);
+    }
+
+    [Fact]
     public void CameraPansZoomsAndPanelsFollowTheToolButtonsAndCornersAreNotTheBoard()
     {
         Create("Mine", 4, 3);
