@@ -110,6 +110,9 @@ public class CameraEgle : MonoBehaviour
             panelRound.SetActive(false);
             panelPlayer.SetActive(false);
             zoom_button.image.sprite = on;
+            // Closing the move panel also ends move mode, so dragging no longer pans.
+            is_move = false;
+            move_button.image.sprite = off;
         }
         else
         {

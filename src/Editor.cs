@@ -349,6 +349,8 @@ public class Editor : MonoBehaviour
         unitY.transform.position = new Vector3(x + .3f, 0, 0.3f);
         unitY.transform.localScale = new Vector3(y / 1.3f, 1, 1);
         unitY.transform.GetChild(0).gameObject.tag = "Ground";
+        // BuildWall makes its own template, so this one is hidden now.
+        UnitY.SetActive(false);
 
         // Cells has a one-cell frame marked visited, so neighbour checks never run out of bounds
         // and the walk stays inside 1..x by 1..y.

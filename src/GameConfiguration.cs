@@ -311,7 +311,8 @@ public class GameConfiguration : MonoBehaviour
         catch (System.Exception)
         {
             // If the file cannot be read or parsed, all progress goes back to defaults and is
-            // saved.
+            // saved; a read that failed midway still holds the writing flag.
+            is_writing = false;
             init();
         }
 
@@ -384,9 +385,9 @@ public class GameConfiguration : MonoBehaviour
 
         // When no config file exists, defaults are written first and null is returned, so Import
         // parses nothing.
+        is_writing = false;
         init();
 
-        is_writing = false;
         return null;
     }
 
