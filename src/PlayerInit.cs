@@ -64,8 +64,8 @@ public class PlayerInit : MonoBehaviour {
     private bool door_take;
     private bool dx;
     /// <summary>
-    /// Id of the highlighted key (door_take) or door (key_take, dx for an X door); -1 means nothing
-    /// is held. The held piece is clicked again to release it.
+    /// Id of the highlighted key (door_take) or door (key_take, dx for an X door); it counts only
+    /// while one of those flags is set. The held piece is clicked again to release it.
     /// </summary>
     private int holder_id;
 

@@ -119,9 +119,9 @@ public class MenuTests
         Assert.Equal(11 * 6, grid.vertices.Length);
         Assert.Equal(10 * 5 * 6, grid.triangles.Length);
         Assert.Equal(grid.vertices.Length, grid.normals.Length);
-        var edges = cube.triangles.Select((v, i) => (v, cube.triangles[i % 3 == 2 ? i - 2 : i + 1])).ToList();
+        var edges = cube.triangles.Select((v, i) => (from: v, to: cube.triangles[i % 3 == 2 ? i - 2 : i + 1])).ToList();
         Assert.Equal(cube.vertices.Length, cube.triangles.Distinct().Count());
-        Assert.All(edges, e => Assert.Single(edges, (e.Item2, e.v)));
+        Assert.All(edges, e => Assert.Single(edges, (e.to, e.from)));
         Assert.All(cube.vertices, v => Assert.InRange((v - new Vector3(2, 2, 2)).magnitude, 2, 1.5f * Mathf.Sqrt(3) + 0.5f + 1e-4f));
     }
 
