@@ -17,10 +17,10 @@ public class AnimState {
         {
             // Square root makes the approach fast when far away and slow when close, e.g. a gap of
             // 4 gives 12 per second.
-            force += p((target - force)) * deltaTime;
+            force += p(target - force) * deltaTime;
         }else
         {
-            force -= p((target - force)) * deltaTime;
+            force -= p(target - force) * deltaTime;
         }
         return force* deltaTime;
     }

@@ -19,8 +19,8 @@ public class CameraAnimation : MonoBehaviour {
     // Use this for initialization
     void Start()
     {        
-        cx = ((float)17);
-        cz= ((float)17);
+        cx = 17;
+        cz= 17;
         x = transform.position.x - cx;
         y = transform.position.y;
         z = transform.position.z - cz;        

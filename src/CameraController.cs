@@ -66,7 +66,7 @@ public class CameraController : MonoBehaviour
 
     void LateUpdate()
     {
-        transform.transform.position = player.transform.position + offset;
+        transform.position = player.transform.position + offset;
     }
 
     public void RotateAt(float move)
@@ -77,7 +77,7 @@ public class CameraController : MonoBehaviour
         transform.localEulerAngles  = new Vector3(X, Y + delta_angleX, Z);
         // Converts degrees to radians and subtracts from the base angle, then places the camera on
         // a circle of radius l.
-        delta_angleX = angleY - delta_angleX * ((float)(Math.PI / 180));
+        delta_angleX = angleY - delta_angleX * (float)(Math.PI / 180);
         offset = new Vector3(l * Mathf.Cos(delta_angleX), y, l * Mathf.Sin(delta_angleX));
           
         

@@ -219,7 +219,7 @@ public class Editor : MonoBehaviour
         {
             // The colour runs from white at depth 0 to blue at max_depth/2, then to black at
             // max_depth; for example, with max_depth 10, depth 5 gives (0,0,1).
-            float mulplyer = (float)2 / (float)max_depth;
+            float mulplyer = 2f / max_depth;
             for (int i = 0; i < y; i++)
             {
                 for (int j = 0; j < x; j++)
@@ -229,12 +229,12 @@ public class Editor : MonoBehaviour
                     Color color;
                     if (depth_map[i, j] > max_depth / 2)
                     {
-                        float floor = (float)(max_depth - depth_map[i, j]) * mulplyer;
+                        float floor = (max_depth - depth_map[i, j]) * mulplyer;
                         color = new Color(0, 0, floor);
                     }
                     else
                     {
-                        float floor = 1 - ((float)depth_map[i, j] * mulplyer);
+                        float floor = 1 - depth_map[i, j] * mulplyer;
                         color = new Color(floor, floor, 1);
                     }
 

@@ -374,7 +374,7 @@ public class GameConfiguration : MonoBehaviour
                 // becomes one char.
                 while ((bt = fs.ReadByte()) > 0)
                 {
-                    buffer += ((char)bt);
+                    buffer += (char)bt;
                 }
                 is_writing = false;
 

@@ -82,7 +82,7 @@ public class PlayerController : MonoBehaviour {
         }
         // Dividing by filter_length holds only while the queue length equals it; changing
         // filter_length after Start skews the average.
-        temp /= (float)filter_length;
+        temp /= filter_length;
         
         // Calibration offsets are subtracted before scaling; z is passed through unscaled and
         // unused by FixedUpdate.

@@ -96,7 +96,7 @@ public class PlayerInit : MonoBehaviour {
                                         temp = goal;
                                         break;
                                     case "Key":
-                                        temp = (kies[hit.collider.gameObject.GetComponentInParent<KeyId>().id]);
+                                        temp = kies[hit.collider.gameObject.GetComponentInParent<KeyId>().id];
                                         // In key mode, clicking a key selects it and highlights
                                         // its doors. Clicking the held key again clears the
                                         // selection.
@@ -139,7 +139,7 @@ public class PlayerInit : MonoBehaviour {
                                         }
                                         break;
                                     case "DoorX":
-                                        temp = (doorsX[hit.collider.gameObject.GetComponentInParent<KeyId>().id]);
+                                        temp = doorsX[hit.collider.gameObject.GetComponentInParent<KeyId>().id];
                                         if (current_option == 3 || current_option == 4) {//Implica que la opcion accitva es puerta se otorgan privilegios
                                             if (!key_take || !dx || holder_id != hit.collider.gameObject.GetComponentInParent<KeyId>().id) {
                                                 HilightDoorX(temp);
@@ -164,7 +164,7 @@ public class PlayerInit : MonoBehaviour {
                                         }
                                         break;
                                     case "DoorY":
-                                        temp = (doorsY[hit.collider.gameObject.GetComponentInParent<KeyId>().id]);
+                                        temp = doorsY[hit.collider.gameObject.GetComponentInParent<KeyId>().id];
                                         if (current_option == 4 || current_option == 3) {//Implica que la opcion accitva es puerta se otorgan privilegios
                                             if (!key_take || dx || holder_id != hit.collider.gameObject.GetComponentInParent<KeyId>().id) {
                                                 HilightDoorY(temp);
@@ -261,7 +261,7 @@ public class PlayerInit : MonoBehaviour {
                     ray = Camera.main.ScreenPointToRay(Input.mousePosition);
                     // Projects the mouse ray to a distance one less than the camera height, which
                     // hits near y=0 when the camera looks straight down.
-                    point = ray.GetPoint(Camera.main.transform.position.y - (1));
+                    point = ray.GetPoint(Camera.main.transform.position.y - 1);
                     // Truncation snaps to whole cells toward zero, so -0.7 becomes 0, not -1.
                     temp.transform.position = new Vector3((int)point.x, 0, (int)point.z);
                 }

@@ -30,7 +30,7 @@ public class PlayerMovement : MonoBehaviour, IDragHandler, IPointerUpHandler, IP
     public void OnDrag(PointerEventData data)
     {
         Vector2 pos;
-        if (RectTransformUtility.ScreenPointToLocalPointInRectangle(holder.rectTransform, (Vector2)data.position, data.pressEventCamera, out pos))
+        if (RectTransformUtility.ScreenPointToLocalPointInRectangle(holder.rectTransform, data.position, data.pressEventCamera, out pos))
         {
             pos.x *= scale;
             pos.y *= scale;

@@ -54,7 +54,7 @@ public class RoundInitialyze : MonoBehaviour {
 
                                 if (move) {
                                     roundInstance = unit.parent;
-                                    Vector3 point = ray.GetPoint(Camera.main.transform.position.y - (1));
+                                    Vector3 point = ray.GetPoint(Camera.main.transform.position.y - 1);
                                     cx = (int)(point.x + .2f);
                                     cz = (int)(point.z + .2f);
                                     CurrentLevel.current_round_type = id.type;
@@ -70,7 +70,7 @@ public class RoundInitialyze : MonoBehaviour {
                                 CurrentLevel.RemoveTrap(id.x, id.y);
 
                                 roundInstance = unit.parent;
-                                Vector3 point = ray.GetPoint(Camera.main.transform.position.y - (1));
+                                Vector3 point = ray.GetPoint(Camera.main.transform.position.y - 1);
                                 cx = (int)(point.x + .2f);
                                 cz = (int)(point.z + .2f);
                                 CurrentLevel.current_trap_type = id.type;
@@ -115,7 +115,7 @@ public class RoundInitialyze : MonoBehaviour {
                                         roundInstance.GetComponent<ID>().negetiveRotationRound();
                                         break;
                                 }
-                                Vector3 point = ray.GetPoint(Camera.main.transform.position.y - (1));
+                                Vector3 point = ray.GetPoint(Camera.main.transform.position.y - 1);
                                 cx = (int)(point.x + .5f);
                                 cz = (int)(point.z + .5f);
                                 created = true;
@@ -129,7 +129,7 @@ public class RoundInitialyze : MonoBehaviour {
                 }
                 if (is_move) {
                     ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-                    Vector3 point = ray.GetPoint(Camera.main.transform.position.y - (1));
+                    Vector3 point = ray.GetPoint(Camera.main.transform.position.y - 1);
                     roundInstance.transform.position = new Vector3((int)point.x, 0, (int)point.z);
                 }
 

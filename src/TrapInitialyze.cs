@@ -71,10 +71,10 @@ public class TrapInitialyze : MonoBehaviour
                                     // The ray point one unit below the camera height lands near
                                     // the ground plane, since the camera looks down from its
                                     // height.
-                                    Vector3 point = Camera.main.ScreenPointToRay(Input.mousePosition).GetPoint((Camera.main.transform.position.y - 1));
+                                    Vector3 point = Camera.main.ScreenPointToRay(Input.mousePosition).GetPoint(Camera.main.transform.position.y - 1);
 
-                                    cx = ((int)(point.x + 0.2f));
-                                    cz = ((int)(point.z + 0.2f));
+                                    cx = (int)(point.x + 0.2f);
+                                    cz = (int)(point.z + 0.2f);
 
                                     // The picked trap's type is kept so it is restored with the
                                     // same type when it is dropped.
@@ -100,10 +100,10 @@ public class TrapInitialyze : MonoBehaviour
                                 Debug.Log("From trap.round");
                                 trapInstance = unit.parent;
 
-                                Vector3 point = Camera.main.ScreenPointToRay(Input.mousePosition).GetPoint((Camera.main.transform.position.y - 1));
+                                Vector3 point = Camera.main.ScreenPointToRay(Input.mousePosition).GetPoint(Camera.main.transform.position.y - 1);
 
-                                cx = ((int)(point.x + 0.1f));
-                                cz = ((int)(point.z + 0.1f));
+                                cx = (int)(point.x + 0.1f);
+                                cz = (int)(point.z + 0.1f);
 
                                 CurrentLevel.current_round_type = id.type;
                                 is_trap = false;
@@ -165,10 +165,10 @@ public class TrapInitialyze : MonoBehaviour
                                         break;
                                 }
 
-                                Vector3 point = Camera.main.ScreenPointToRay(Input.mousePosition).GetPoint((Camera.main.transform.position.y - 1));
+                                Vector3 point = Camera.main.ScreenPointToRay(Input.mousePosition).GetPoint(Camera.main.transform.position.y - 1);
 
-                                cx = ((int)point.x);
-                                cz = ((int)(point.z + 0.5f));
+                                cx = (int)point.x;
+                                cz = (int)(point.z + 0.5f);
 
                                 created = true;
                             }
@@ -180,10 +180,10 @@ public class TrapInitialyze : MonoBehaviour
                 if (is_move)
                 {
                     ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-                    Vector3 point = ray.GetPoint((Camera.main.transform.position.y - 1));
+                    Vector3 point = ray.GetPoint(Camera.main.transform.position.y - 1);
                     // The dragged piece snaps to whole-number x and z cells at height 0, so it
                     // moves cell by cell.
-                    trapInstance.transform.position = new Vector3((int)point.x, 0, (int)(point.z));
+                    trapInstance.transform.position = new Vector3((int)point.x, 0, (int)point.z);
                 }
 
             }

@@ -36,7 +36,7 @@ public class WallInitialyze : MonoBehaviour {
     }
     IEnumerator BuildWall(int x, int z) {
         WaitForSeconds wait = new WaitForSeconds(0.005f);
-        planeInstance = Instantiate(plane) as GameObject;
+        planeInstance = Instantiate(plane);
         // The divisor of 10 assumes the floor prefab spans 10 units at scale 1. For example, x =
         // 20 gives a scale of 2.02.
         planeInstance.transform.localScale = new Vector3(x / 10.0f + 0.02f, 1, z / 10.0f + 0.02f);
@@ -66,27 +66,27 @@ public class WallInitialyze : MonoBehaviour {
         Camera.main.transform.position = new Vector3(x / 2.0f, Mathf.Sqrt(x * x + z * z), z / 2.0f);
         top1.gameObject.transform.position = new Vector3(x / 2.0f, height, z / 2.0f);
         top2.gameObject.transform.position = new Vector3(x / 2.0f, height, z / 2.0f);
-        unitX = Instantiate(UnitX) as GameObject;
+        unitX = Instantiate(UnitX);
         unitX.transform.position = new Vector3(0, 0, 0);
         // Dividing by 1.2 implies a wall segment of 1.2 units at scale 1, so the outer wall spans
         // the whole edge.
         unitX.transform.localScale = new Vector3((x + 0.2f) / 1.2f, 1f, 1f);
 
-        unitX = Instantiate(UnitX) as GameObject;
+        unitX = Instantiate(UnitX);
         unitX.transform.position = new Vector3(0, 0, z);
         unitX.transform.localScale = new Vector3((x + 0.2f) / 1.2f, 1f, 1f);
 
         // UnitY is a rotated copy used as the template for every vertical wall. It is hidden at
         // the end, so it must stay alive until the grid is done.
-        UnitY = Instantiate(UnitX) as GameObject;
+        UnitY = Instantiate(UnitX);
         UnitY.transform.position = new Vector3(0.2f, 0, 0.2f);
         UnitY.transform.Rotate(0, -90, 0);
 
-        unitY = Instantiate(UnitY) as GameObject;
+        unitY = Instantiate(UnitY);
         unitY.transform.position = new Vector3(0.2f, 0, 0.2f);
-        unitY.transform.localScale = new Vector3((z) / 1.2f, 1f, 1f);
+        unitY.transform.localScale = new Vector3(z / 1.2f, 1f, 1f);
 
-        unitY = Instantiate(UnitY) as GameObject;
+        unitY = Instantiate(UnitY);
         unitY.transform.position = new Vector3(x + 0.2f, 0, 0.2f);
         unitY.transform.localScale = new Vector3(z / 1.2f, 1f, 1f);
 
@@ -95,11 +95,11 @@ public class WallInitialyze : MonoBehaviour {
                 // The wall arrays are indexed differently: wallY[i, j] but wallX[j, i]. Index 0 is
                 // skipped because the outer walls already cover that edge.
                 if (j > 0 && CurrentLevel.wallY[i, j]) {
-                    unitX = Instantiate(UnitX) as GameObject;
+                    unitX = Instantiate(UnitX);
                     unitX.transform.position = new Vector3(i, 0, j);
                 }
                 if (i > 0 && CurrentLevel.wallX[j, i]) {
-                    unitY = Instantiate(UnitY) as GameObject;
+                    unitY = Instantiate(UnitY);
                     unitY.transform.position = new Vector3(i + 0.2f, 0, j);
                 }
                 // This yields once per cell, so a 60x60 grid takes at least 3600 frames to build.
@@ -109,7 +109,7 @@ public class WallInitialyze : MonoBehaviour {
 
         // Positions are flat pairs of x and z, so pair i / 2 owns the entry in typeTrap.
         for (int i = 0; i < CurrentLevel.trap.Count; i += 2) {
-            trap = Instantiate(Trap) as GameObject;
+            trap = Instantiate(Trap);
             trap.transform.position = new Vector3(CurrentLevel.trap[i], 0, CurrentLevel.trap[i + 1]);
             switch (CurrentLevel.typeTrap[i / 2]) {
                 case 0:
@@ -132,7 +132,7 @@ public class WallInitialyze : MonoBehaviour {
             // and the build continues.
             try {
                 type = CurrentLevel.typeRound[i / 2];
-                roundIns = Instantiate(round) as GameObject;
+                roundIns = Instantiate(round);
                 roundIns.transform.position = new Vector3(CurrentLevel.round[i], 0, CurrentLevel.round[i + 1]);
                 switch (type) {
                     case 1:
@@ -162,19 +162,19 @@ public class WallInitialyze : MonoBehaviour {
         key_door_mapY = new List<List<bool>>();
         key_door_mapY.Add(new List<bool>());
         for (int i = 0; i < CurrentLevel.key.Count; i += 2) {
-            GameObject key = Instantiate(Key) as GameObject;
+            GameObject key = Instantiate(Key);
             key.transform.position = new Vector3(CurrentLevel.key[i], 0, CurrentLevel.key[i+1]);
             AddKey(key);
             yield return wait;
         }
         for (int i = 0; i < CurrentLevel.doorX.Count; i+=2) {
-            GameObject door = Instantiate(DoorX) as GameObject;
+            GameObject door = Instantiate(DoorX);
             door.transform.position = new Vector3(CurrentLevel.doorX[i], 0, CurrentLevel.doorX[i + 1]);
             AddDoorX(door);
             yield return wait;
         }
         for (int i = 0; i < CurrentLevel.doorY.Count; i += 2) {
-            GameObject door = Instantiate(DoorY) as GameObject;
+            GameObject door = Instantiate(DoorY);
             door.transform.position = new Vector3(CurrentLevel.doorY[i], 0, CurrentLevel.doorY[i + 1]);
             AddDoorY(door);
             yield return wait;
@@ -205,9 +205,9 @@ public class WallInitialyze : MonoBehaviour {
             }
             doorsY[i].GetComponent<DoorAnim>().SetKeyCount(key_count);
         }
-        playerInstance = Instantiate(player) as GameObject;
+        playerInstance = Instantiate(player);
         playerInstance.transform.position = CurrentLevel.player;
-        goalInstance = Instantiate(Goal) as GameObject;
+        goalInstance = Instantiate(Goal);
         goalInstance.transform.position = CurrentLevel.goal;
        
         // The clock starts only after everything is placed, so build time is not counted.
