@@ -531,13 +531,13 @@ public class CurrentLevel : MonoBehaviour
     {
         using (FileStream file = File.Open(path + name + ".maze", FileMode.Open))
         {
-            int mode;
+            int next_byte;
             string data = string.Empty;
             // Reads single bytes as chars, so only single-byte text survives; a zero byte ends the
             // read early.
-            while ((mode = file.ReadByte()) > 0)
+            while ((next_byte = file.ReadByte()) > 0)
             {
-                data += (char)mode;
+                data += (char)next_byte;
             }
             return data;
         }

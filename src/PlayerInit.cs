@@ -112,10 +112,10 @@ public class PlayerInit : MonoBehaviour {
                                         } else if(key_take){//Implica que alguna puerta esta hilighteada
                                             if (dx) {
                                                 KeyId id = temp.GetComponent<KeyId>();
-                                                bool exit = !key_door_mapX[holder_id][id.id];
-                                                key_door_mapX[holder_id][id.id] = exit;
+                                                bool linked = !key_door_mapX[holder_id][id.id];
+                                                key_door_mapX[holder_id][id.id] = linked;
                                                 
-                                                if (exit) {
+                                                if (linked) {
                                                     id.SetHilight(true);
                                                     // Unlinked keys stay in hilight_list; ResetHilight
                                                     // just sets their highlight off again.
@@ -125,10 +125,10 @@ public class PlayerInit : MonoBehaviour {
                                                 }
                                             } else {
                                                 KeyId id = temp.GetComponent<KeyId>();
-                                                bool exit = !key_door_mapY[holder_id][id.id];
-                                                key_door_mapY[holder_id][id.id] = exit;
+                                                bool linked = !key_door_mapY[holder_id][id.id];
+                                                key_door_mapY[holder_id][id.id] = linked;
 
-                                                if (exit) {
+                                                if (linked) {
                                                     id.SetHilight(true);
                                                     hilight_list.Add(temp);
                                                 } else {
@@ -151,10 +151,10 @@ public class PlayerInit : MonoBehaviour {
                                             }
                                         } else if (door_take) {//Implica que alguna llave esta hilighteada
                                             KeyId id = temp.GetComponent<KeyId>();
-                                            bool exit = !key_door_mapX[id.id][holder_id];
-                                            key_door_mapX[id.id][holder_id] = exit;
+                                            bool linked = !key_door_mapX[id.id][holder_id];
+                                            key_door_mapX[id.id][holder_id] = linked;
 
-                                            if (exit) {
+                                            if (linked) {
                                                 id.SetHilight(true);
                                                 hilight_list.Add(temp);
                                             } else {
@@ -176,10 +176,10 @@ public class PlayerInit : MonoBehaviour {
                                             }
                                         } else if (door_take) {//Implica que alguna llave esta hilighteada
                                             KeyId id = temp.GetComponent<KeyId>();
-                                            bool exit = !key_door_mapY[id.id][holder_id];
-                                            key_door_mapY[id.id][holder_id] = exit;
+                                            bool linked = !key_door_mapY[id.id][holder_id];
+                                            key_door_mapY[id.id][holder_id] = linked;
 
-                                            if (exit) {
+                                            if (linked) {
                                                 id.SetHilight(true);
                                                 hilight_list.Add(temp);
                                             } else {
@@ -517,8 +517,8 @@ public class PlayerInit : MonoBehaviour {
             button.image.sprite = off;
         }
     }
-    public void SetPlayer(bool round) {
-        is_on = round;
+    public void SetPlayer(bool player) {
+        is_on = player;
         if (is_on) {
             panelPlayer.SetActive(true);
             button.image.sprite = on;

@@ -25,11 +25,11 @@ public class Toast : MonoBehaviour
         GameObject toast = this.transform.GetChild(0).gameObject;
         toast.transform.GetChild(1).GetComponent<Text>().text = text;
         Animator animator = toast.gameObject.GetComponent<Animator>();
-        Image toga = toast.transform.GetChild(0).gameObject.GetComponent<Image>();
+        Image background = toast.transform.GetChild(0).gameObject.GetComponent<Image>();
         if (positive) {
-            toga.color = new Color(0, 0.6117647f, 0.105882354f);
+            background.color = new Color(0, 0.6117647f, 0.105882354f);
         } else {
-            toga.color = new Color(0.6117647f, 0f, 0f);
+            background.color = new Color(0.6117647f, 0f, 0f);
         }
         animator.SetTrigger("open");
         // Stopping earlier coroutines keeps an older toast's close timer from hiding a newer one

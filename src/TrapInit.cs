@@ -40,8 +40,8 @@ public class TrapInit : MonoBehaviour {
     /// <summary>
     /// Sets the state directly, for example when another tool turns this one off.
     /// </summary>
-    public void SetTrap(bool round) {
-        is_on = round;
+    public void SetTrap(bool trap) {
+        is_on = trap;
         if (is_on) {
             button.image.sprite = on;
         } else {

@@ -248,12 +248,11 @@ public class TrapInitialyze : MonoBehaviour
     }
 
     /// <summary>
-    /// Sets the mode without touching the panels; the parameter name does not change what it
-    /// controls.
+    /// Sets the mode without touching the panels.
     /// </summary>
-    public void SetTrap(bool round)
+    public void SetTrap(bool trap)
     {
-        is_on = round;
+        is_on = trap;
 
         if (is_on)
         {
