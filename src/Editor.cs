@@ -388,8 +388,8 @@ public class Editor : MonoBehaviour
 
         for (int i = 0; i < y; i++)
         {
-            // Column 0 is the outer wall and is not copied; index is never used.
-            for (int j = 1, index = 0; j < x; j++, index++)
+            // Column 0 is the outer wall and is not copied.
+            for (int j = 1; j < x; j++)
             {
                 CurrentLevel.wallX[i, j] = wallX[i, j];
             }
@@ -397,7 +397,7 @@ public class Editor : MonoBehaviour
 
         for (int i = 0; i < x; i++)
         {
-            for (int j = 1, index = 0; j < y; j++, index++)
+            for (int j = 1; j < y; j++)
             {
                 CurrentLevel.wallY[i, j] = wallY[i, j];
             }

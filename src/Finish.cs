@@ -11,18 +11,15 @@ public class Finish : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        Text tt = gameObject.transform.GetChild(0).gameObject.GetComponent<Text>();
+        Text title = gameObject.transform.GetChild(0).gameObject.GetComponent<Text>();
         // The title is only filled in when it still has the placeholder "Level".
-        if (tt.text == "Level")
+        if (title.text == "Level")
         {
-            tt.text = "Level " + GameConfiguration.game_level + " Complete";
+            title.text = "Level " + GameConfiguration.game_level + " Complete";
         }
 
-        int c = GameConfiguration.currentTime;
-        int b = GameConfiguration.currentBestTime;
-
-        current.text = formetTime(c);
-        best.text = "Best Time: " + formetTime(b);
+        current.text = formetTime(GameConfiguration.currentTime);
+        best.text = "Best Time: " + formetTime(GameConfiguration.currentBestTime);
     }
 
     public void NexLevel()
@@ -37,11 +34,11 @@ public class Finish : MonoBehaviour
     /// </summary>
     public static string formetTime(int time)
     {
-        int no_secs = (time / 60);
-        int no_rsecs = time % 60;
+        int minutes = time / 60;
+        int seconds = time % 60;
 
-        string s = no_rsecs > 9 ? ("" + no_rsecs) : ("0" + no_rsecs);
-        string m = no_secs > 9 ? ("" + no_secs) : ("0" + no_secs);
+        string s = seconds > 9 ? ("" + seconds) : ("0" + seconds);
+        string m = minutes > 9 ? ("" + minutes) : ("0" + minutes);
 
         return m + " : " + s;
 
